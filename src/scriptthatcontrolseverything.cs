@@ -135,9 +135,6 @@ public class scriptthatcontrolseverything : MonoBehaviour
             if (thisisusedonce == false)
             {
                 thisisusedonce = true;
-                // Starting this repeat after game over means the speed-up runs only once play has
-                // stopped.
-                InvokeRepeating("speedingupgame", 0f, 3f);
                 pgrmusicpleyros.GetComponent<AudioSource>().Stop();
                 this.GetComponent<AudioSource>().PlayOneShot(soundafterdeath);
             }
@@ -171,21 +168,17 @@ public class scriptthatcontrolseverything : MonoBehaviour
                 // load.
                 pgrmusicpleyros.GetComponent<AudioSource>().time = MuzikosPradinisTaskas;
                 pgrmusicpleyros.GetComponent<AudioSource>().Play();
+                InvokeRepeating("speedingupgame", 0f, 3f);
             }
         }
     }
 
     void speedingupgame()
     {
-        // The speed can reach 15.2 before it is clamped back to 15, for example from 14.8 plus
-        // 0.4.
+        speedupY = speedupY + 0.4f;
         if (speedupY > 15f)
         {
             speedupY = 15f;
-        }
-        else
-        {
-            speedupY = speedupY + 0.4f;
         }
     }
     /// <summary>

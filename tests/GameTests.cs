@@ -102,6 +102,23 @@ public class GameTests
     }
 
     [Fact]
+    public void TheClimbSpeedsUpDuringPlayButNeverPasses15()
+    {
+        NewGame();
+        Game.Command("tap");
+        float fastest = 0f;
+        for (int i = 0; i < 700; i++)
+        {
+            float before = Camera.main.transform.position.y;
+            Game.Command("wait 0.1");
+            fastest = Math.Max(fastest, (Camera.main.transform.position.y - before) / 0.1f);
+            Game.Command("tap");
+        }
+        Assert.False(scriptthatcontrolseverything.isthegameover);
+        Assert.InRange(fastest, 14.9f, 15.01f);
+    }
+
+    [Fact]
     public void AMissedTileEndsTheGameAndKeepsTheBest()
     {
         NewGame();
