@@ -414,7 +414,7 @@ namespace UnityEngine
             var tree = new List<GameObject> { root };
             for (int i = 0; i < tree.Count; i++)
             {
-                tree.AddRange(objects.Where(g => g.transform.parent == tree[i].transform));
+                tree.AddRange(tree[i].transform.Cast<Transform>().Select(t => t.gameObject));
             }
             return tree;
         }
