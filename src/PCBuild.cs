@@ -37,8 +37,8 @@ public class PCBuild : AdsProviderBase
     /// </summary>
     public override void ShowVideoAd()
     {
-        // Nothing is shown and OnFinalizeAd is never called, so any action stored in FinalizeAd
-        // stays pending.
+        // Nothing is shown, so the ad is over at once and any action stored in FinalizeAd runs.
         Debug.Log("There will be shown video ad");
+        OnFinalizeAd();
     }
 }

@@ -24,10 +24,10 @@ public class UnityAds : AdsProviderBase
     /// </summary>
     public override void ShowVideoAd()
     {
-        // When no ad is ready, this returns without invoking FinalizeAd, so the pending action
-        // never runs.
+        // When no ad is ready, the pending action runs at once, as no ad will finalize it.
         if (!IsVideoAdReady())
         {
+            OnFinalizeAd();
             return;
         }
 
@@ -73,17 +73,17 @@ public class UnityAds : AdsProviderBase
         {
             // The ad was finalized successfully.
             case ShowResult.Finished:
-                // Only a finished ad runs the pending action; when an ad is skipped or fails, the
-                // action remains stored and can run after a later ad.
                 OnFinalizeAd();
                 break;
 
             // The ad was skipped before reaching the end.
             case ShowResult.Skipped:
+                OnFinalizeAd();
                 break;
 
             // The ad failed to be shown.
             case ShowResult.Failed:
+                OnFinalizeAd();
                 break;
         }
     }

@@ -24,7 +24,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void AdsManagerRunsTheActionOnceAfterAFinishedAd()
+    public void AdsManagerRunsTheActionOnceWhenTheAdIsOver()
     {
         var output = Output();
         int runs = 0;
@@ -35,17 +35,19 @@ public class AdsTests
         Assert.False(AdsManager.Instance.IsVideoAdReady() || AdsManager.Instance.IsRewardedVideoAdReady());
         AdsManager.Instance.ShowVideoAd(() => runs++);
         Assert.Equal("", output.ToString());
+        Assert.Equal(1, runs);
 
         Advertisement.ready = true;
         Advertisement.result = ShowResult.Skipped;
         AdsManager.Instance.ShowVideoAd(() => runs++);
+        Assert.Equal(2, runs);
         Advertisement.result = ShowResult.Failed;
-        AdsManager.Instance.ShowVideoAd();
-        Assert.Equal(0, runs);
+        AdsManager.Instance.ShowVideoAd(() => runs++);
+        Assert.Equal(3, runs);
         Advertisement.result = ShowResult.Finished;
+        AdsManager.Instance.ShowVideoAd(() => runs++);
         AdsManager.Instance.ShowVideoAd();
-        AdsManager.Instance.ShowVideoAd();
-        Assert.Equal(1, runs);
+        Assert.Equal(4, runs);
         Assert.Equal(4, output.ToString().Split("Ad shown: video").Length - 1);
     }
 
@@ -81,14 +83,16 @@ public class AdsTests
     }
 
     [Fact]
-    public void PCBuildIsAlwaysReadyAndOnlyLogs()
+    public void PCBuildIsAlwaysReadyAndLogsInsteadOfShowing()
     {
         var output = Output();
         Advertisement.ready = false;
+        int runs = 0;
         var provider = new PCBuild();
-        provider.FinalizeAd = () => throw new InvalidOperationException();
+        provider.FinalizeAd = () => runs++;
         Assert.True(provider.IsVideoAdReady() && provider.IsRewardedVideoAdReady());
         provider.ShowVideoAd();
+        Assert.Equal(1, runs);
         Assert.Equal("There will be shown video ad" + Environment.NewLine, output.ToString());
     }
 }
