@@ -110,9 +110,13 @@ public class scriptthatcontrolseverything : MonoBehaviour
             createtileaftertile();
         }
 
-        // The handler is added on every scene load and never removed, so it remains attached to
-        // instances from earlier restarts.
+        // The handler is added on every scene load and removed in OnDestroy when the scene unloads.
         RemoteSettings.Updated += HandleRemoteUpdate;
+    }
+
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= HandleRemoteUpdate;
     }
 
     // Update is called once per frame

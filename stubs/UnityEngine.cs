@@ -73,12 +73,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Removes the object and its children from the scene and cancels their invokes.
+        /// Removes the object and its children from the scene, calls OnDestroy on their behaviours and cancels their invokes.
         /// </summary>
         public static void Destroy(GameObject obj)
         {
-            foreach (var g in Engine.Tree(obj))
+            foreach (var g in Engine.Tree(obj).Where(t => !t.destroyed))
             {
+                foreach (var b in g.components.OfType<MonoBehaviour>())
+                {
+                    b.Call("OnDestroy");
+                }
                 g.destroyed = true;
                 Engine.objects.Remove(g);
                 Engine.invocations.RemoveAll(i => i.behaviour.gameObject == g);
