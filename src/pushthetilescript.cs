@@ -8,8 +8,8 @@ public class pushthetilescript : MonoBehaviour
     /// </summary>
     private bool hasthisbeenused = false;
     public GameObject deathpoints;
-    private bool useonce = false;
-    private bool useonce2 = false;
+    private bool hasendedthegame = false;
+    private bool hasaddedtoscore = false;
     /// <summary>
     /// Tiles with value 0 stay untappable until the game has started; a tap on a tile with a
     /// positive value is what starts the game.
@@ -34,12 +34,12 @@ public class pushthetilescript : MonoBehaviour
         if (hasthisbeenused == false)
         {
             // A tile not yet tapped that is more than 5 units below the camera counts as a miss
-            // and ends the game; useonce makes sure this fires only once.
+            // and ends the game; hasendedthegame makes sure this fires only once.
             if (deathpoints.transform.position.y < Camera.main.transform.position.y - 5f)
             {
-                if (useonce == false)
+                if (hasendedthegame == false)
                 {
-                    useonce = true;
+                    hasendedthegame = true;
                     scriptthatcontrolseverything.isthegameover = true;
                     GetComponent<Animator>().SetTrigger("Pressed");
                 }
@@ -55,15 +55,16 @@ public class pushthetilescript : MonoBehaviour
 
     public void disablebutton()
     {
-        // useonce2 makes sure each tile adds to the score only once, even when tapped repeatedly.
-        if (useonce2 == false)
+        // hasaddedtoscore makes sure each tile adds to the score only once, even when tapped
+        // repeatedly.
+        if (hasaddedtoscore == false)
         {
             if (tiesiognumeris > 0)
             {
                 scriptthatcontrolseverything.thegamehavestarted = true;
             }
 
-            useonce2 = true;
+            hasaddedtoscore = true;
             scriptthatcontrolseverything.justthescorecount = scriptthatcontrolseverything.justthescorecount + 1;
         }
 
