@@ -24,8 +24,8 @@ public class scriptthatcontrolseverything : MonoBehaviour
     public Text didziausiastaskusk;
     public GameObject kaimirstaremaiatsiranda;
     public GameObject pradiniouiirkituremai;
-    private bool thisisusedonce = false;
-    private bool thisisusedoncetoo = false;
+    private bool hasplayeddeathsound = false;
+    private bool hasstartedmusicandspeedup = false;
     public AudioClip soundafterdeath;
     public GameObject pgrmusicpleyros;
     private int randomnumberusedinforXcreationoftiles;
@@ -136,9 +136,9 @@ public class scriptthatcontrolseverything : MonoBehaviour
             Invoke("Timeafterdeath", 1f);
             pradiniouiirkituremai.SetActive(false);
 
-            if (thisisusedonce == false)
+            if (hasplayeddeathsound == false)
             {
-                thisisusedonce = true;
+                hasplayeddeathsound = true;
                 pgrmusicpleyros.GetComponent<AudioSource>().Stop();
                 this.GetComponent<AudioSource>().PlayOneShot(soundafterdeath);
             }
@@ -165,9 +165,9 @@ public class scriptthatcontrolseverything : MonoBehaviour
         
         if (thegamehavestarted == true)
         {
-            if (thisisusedoncetoo == false)
+            if (hasstartedmusicandspeedup == false)
             {
-                thisisusedoncetoo = true;
+                hasstartedmusicandspeedup = true;
                 // Starts the music at the MuzikosPradinisTaskas offset, just once for each scene
                 // load.
                 pgrmusicpleyros.GetComponent<AudioSource>().time = MuzikosPradinisTaskas;
